@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using RestSharp;
-using System.Windows;
 using elvitro.NetService.Model;
 using Serilog;
 using elvitro.OPRespose.Model;

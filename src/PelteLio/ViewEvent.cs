@@ -46,7 +46,7 @@ namespace elvitro.PelteLio
             var button_name = info.button_name.GetDescription();
             // A None dialog is sent as an empty string instead of the description of None, so
             // clicks outside any dialog have a blank dialog_name.
-            var dialog_name = info.dialog_name == BIDialogName.None ? string.Empty : info.dialog_name.GetDescription();            
+            var dialog_name = info.dialog_name == BIShowWindowType.None ? string.Empty : info.dialog_name.GetDescription();            
             var button_function = info.button_function.GetDescription();
             // When save_function is null it stays null in the payload; otherwise each entry
             // becomes its description.

@@ -1,0 +1,9 @@
+namespace elvitro.NetService.Model
+{
+    /// <summary>
+    /// 公告
+    /// </summary>
+    public class OPNoticeInfo
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using NorvoFen.RDPublic.Utils;
+using System.ComponentModel;
+
+namespace elvitro.PelteLio.Model
+{
+    /// <summary>
+    /// BI埋点内容类型
+    /// </summary>
+    public enum BIContentType
+    {
+    }
+}

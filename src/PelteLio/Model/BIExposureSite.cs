@@ -1,0 +1,12 @@
+using NorvoFen.RDPublic.Utils;
+using System.ComponentModel;
+
+namespace elvitro.PelteLio.Model
+{
+    /// <summary>
+    /// BI埋点曝光位置
+    /// </summary>
+    public enum BIExposureSite
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using NorvoFen.RDPublic.Utils;
+using System.ComponentModel;
+
+namespace elvitro.PelteLio.Model
+{
+    /// <summary>
+    /// BI埋点游戏获取方式
+    /// </summary>
+    public enum BIGameAcquisitionType
+    {
+    }
+}

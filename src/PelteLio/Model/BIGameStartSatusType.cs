@@ -1,0 +1,12 @@
+using NorvoFen.RDPublic.Utils;
+using System.ComponentModel;
+
+namespace elvitro.PelteLio.Model
+{
+    /// <summary>
+    /// BI埋点游戏启动情况
+    /// </summary>
+    public enum BIGameStartSatusType
+    {
+    }
+}
