@@ -3,6 +3,7 @@ using elvitro.NetService;
 using elvitro.NetService.Model;
 using RestSharp;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -87,11 +88,11 @@ namespace elvitro.Tests
         }
 
         [Fact]
-        public void HttpErrorStatusRaisesTheErrorEvent()
+        public void HttpErrorStatusRaisesTheErrorEventAndASocketErrorDoesNot()
         {
             NewApp();
-            HttpErrArgs raised = null;
-            OPNetBase.HttpError handler = e => raised = e;
+            var raised = new List<HttpErrArgs>();
+            OPNetBase.HttpError handler = e => raised.Add(e);
             OPNetBase.HttpErrorEvent += handler;
             try
             {
@@ -100,15 +101,30 @@ namespace elvitro.Tests
 
                 Assert.False(request.CurrentRespose.IsSuccessful);
                 Assert.Null(request.OPRes);
+                Assert.Equal(HttpStatusCode.MethodNotAllowed, Assert.Single(raised).StatusCode);
+                Assert.Equal("/user/wxregister", raised[0].Path);
+
+                var refused = new LocalLoginCheck("the-code", $"http://127.0.0.1:{FreePort()}/pcapi/user/checkwxinfobycode");
+                refused.Fire();
+
+                Assert.Equal("网络异常请检查网络", refused.CurrentRespose.ErrorMessage);
+                Assert.Single(raised);
             }
             finally
             {
                 OPNetBase.HttpErrorEvent -= handler;
             }
-            Assert.Equal(HttpStatusCode.MethodNotAllowed, raised.StatusCode);
-            Assert.Equal("/user/wxregister", raised.Path);
         }
     
+        private static int FreePort()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
+        }
+
         /// <summary>
         /// The login check sent to a listener of the test's own, to read the headers it carries.
         /// </summary>
@@ -128,10 +144,7 @@ namespace elvitro.Tests
         public async Task RequestsCarryTheDeviceAndTraceHeaders()
         {
             NewApp();
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            var port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            var port = FreePort();
             using var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
