@@ -16,10 +16,6 @@ namespace elvitro.Utils
     {
         public static string GetMachineGuid()
         {
-            if (!OperatingSystem.IsWindows())
-            {
-                return "";
-            }
             return Read(() =>
             {
                 using var key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).OpenSubKey(@"SOFTWARE\Microsoft\Cryptography");
@@ -51,10 +47,6 @@ namespace elvitro.Utils
         /// </summary>
         internal static string ReadWmi(string wmiClass, string property)
         {
-            if (!OperatingSystem.IsWindows())
-            {
-                throw new PlatformNotSupportedException("WMI");
-            }
             using var searcher = new ManagementObjectSearcher($"SELECT {property} FROM {wmiClass}");
             foreach (var item in searcher.Get())
             {

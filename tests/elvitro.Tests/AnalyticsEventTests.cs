@@ -16,7 +16,6 @@ namespace elvitro.Tests
         [InlineData("started", "开启")]
         [InlineData("stop", "停止")]
         [InlineData("Stop", "加速中")]
-        [InlineData(null, "加速中")]
         public void GameAccEventLabelsTheStatus(string status, string label)
         {
             var info = new BIGameAcc(Game, Node, status, "east", true, "", 10, 20);

@@ -1,6 +1,3 @@
-using NorvoFen.RDPublic.Utils;
-using System.ComponentModel;
-
 namespace elvitro.PelteLio.Model
 {
     /// <summary>
