@@ -84,6 +84,7 @@ namespace elvitro
             if (serviceHandle == IntPtr.Zero)
             {
                 Log.Warning($"Failed to obtain a handle to service '{serviceName}'.");
+                CloseServiceHandle(scmHandle);
                 return false;
             }
 
@@ -95,6 +96,8 @@ namespace elvitro
             if (!result && bytesNeeded == 0)
             {
                 Log.Warning("Failed to get service configuration.");
+                CloseServiceHandle(serviceHandle);
+                CloseServiceHandle(scmHandle);
                 return false;
             }
 
@@ -104,6 +107,9 @@ namespace elvitro
             if (!result)
             {
                 Log.Warning("Failed to get service configuration.");
+                Marshal.FreeHGlobal(configBuffer);
+                CloseServiceHandle(serviceHandle);
+                CloseServiceHandle(scmHandle);
                 return false;
             }
 
@@ -181,7 +187,8 @@ namespace elvitro
         }
 
         /// <summary>
-        /// This runs "sc config &lt;name&gt; start=&lt;status&gt;". The exit code is not checked,
+        /// This runs "sc config &lt;name&gt; start= &lt;status&gt;", with the value as its own
+        /// argument after "start=", as sc requires. The exit code is not checked,
         /// so the method only blocks until sc exits.
         /// </summary>
         public void SetServiceStauts(string service_name, string status = "auto")
@@ -192,7 +199,8 @@ namespace elvitro
             p.StartInfo.FileName = "sc.exe";
             p.StartInfo.ArgumentList.Add("config");
             p.StartInfo.ArgumentList.Add(ServiceName ?? string.Empty);
-            p.StartInfo.ArgumentList.Add($"start={status}");
+            p.StartInfo.ArgumentList.Add("start=");
+            p.StartInfo.ArgumentList.Add(status);
             p.Start();
             p.WaitForExit();
         }

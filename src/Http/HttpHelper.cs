@@ -71,7 +71,7 @@ namespace elvitro.Http
                    return SslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
                },
             };
-            var client = new RestClient(options);
+            using var client = new RestClient(options);
             var request = new RestRequest();
             // Headers are added only when the dictionary is non-null and has entries; null and
             // empty behave the same.
@@ -112,7 +112,7 @@ namespace elvitro.Http
                     return SslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
                 },
             };
-            var client = new RestClient(options);
+            using var client = new RestClient(options);
 
 
             // The 3 second request timeout sets a shorter limit for POST than the 5 second

@@ -16,8 +16,8 @@ namespace elvitro.NetService
         {
             CodeType = res.Code;
             // Code 5 deserializes user info without setting user ID or token; only code 1 stores
-            // them. With code 5 a null Data throws on ToString.
-            if ((res.Data != null && res.Code == 1) || res.Code == 5)
+            // them. Without data neither code reads user info.
+            if (res.Data != null && (res.Code == 1 || res.Code == 5))
             {
                 UserInfo = SerializationHelper.ScriptDeserialize<OPUserInfo>(res.Data.ToString());
                 if(res.Code == 1)

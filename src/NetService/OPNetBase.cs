@@ -167,7 +167,7 @@ namespace elvitro.NetService
                         return SslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
                     }
                 };
-                var client = new RestClient(options);
+                using var client = new RestClient(options);
                 var request = new RestRequest();
                 request.Method = Method.Get;
                 AddHeaders(request);
@@ -271,7 +271,7 @@ namespace elvitro.NetService
                         return SslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
                     }
                 };
-                var client = new RestClient(options);
+                using var client = new RestClient(options);
                 var request = new RestRequest();
                 request.Method = Method.Post;
                 AddHeaders(request);

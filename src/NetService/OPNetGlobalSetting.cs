@@ -133,6 +133,9 @@ namespace elvitro.NetService
         }
         public static void SetCurrentLastMsgID(string user_id, string lastMsgID)
         {
+            // Loads the stored list first if this session has not read it yet, so other users'
+            // entries are kept when the list is written back.
+            GetCurrentLastMsgID(user_id);
             if (currentLocalUserLastMsgInfos == null)
             {
                 currentLocalUserLastMsgInfos = new List<LocalUserLastMsgInfo>();
@@ -187,6 +190,12 @@ namespace elvitro.NetService
         {
             #region 1.2215 优化代码 判断是否已存储 若没有则添加     //选择性写入数据
 
+            // Loads the stored messages first if nothing is cached yet, so other users' messages
+            // are kept when the list is written back.
+            if (LocalUserMsgList?.Any() != true)
+            {
+                GetCurrentUserLocalMsgs(user_id);
+            }
             // A null list makes this comparison false, so it falls to the else branch.
             if (LocalUserMsgList?.Any(x => x.RID == user_id) == false)
             {

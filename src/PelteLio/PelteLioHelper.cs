@@ -79,31 +79,24 @@ namespace elvitro.PelteLio
                         var success_events= await PostOpLogsWait(currentRetry.Events, currentRetry.oPUserInfo, false);
 
                         // Only a fully sent entry is dropped; a partial success just trims the
-                        // events that went through.
-                        if (success_events.Count == currentRetry.Events.Count)
+                        // events that went through. Both happen under the lock that a failed send
+                        // takes to queue more events for this user, so none queued meanwhile is lost.
+                        lock (RetryEvents)
                         {
-
-                            lock (RetryEvents)
+                            if (success_events.Count == currentRetry.Events.Count)
                             {
                                 RetryEvents.Remove(currentRetry);
 
                                
                                 Log.Logger.Information($"rerty event clear user->{currentRetry.oPUserInfo?.Rid} isAdult-{currentRetry.oPUserInfo?.IsAdult}");
                             }
-                        }
-                        else
-                        {
-                            if (success_events.Count > 0)
+                            else if (success_events.Count > 0)
                             {
-                                lock (currentRetry.Events)
-                                {
-
-                                    // Contains compares by reference, so only the same VoEvent
-                                    // instances sent in this pass are removed.
-                                    var count = currentRetry.Events.RemoveAll(x => success_events.Contains(x));
-                                    Log.Logger.Information($"rerty event sucess count->{count}");
-                                }
-                            }                                                                         
+                                // Contains compares by reference, so only the same VoEvent
+                                // instances sent in this pass are removed.
+                                var count = currentRetry.Events.RemoveAll(x => success_events.Contains(x));
+                                Log.Logger.Information($"rerty event sucess count->{count}");
+                            }
                         }
                     }
                 }
@@ -272,7 +265,10 @@ namespace elvitro.PelteLio
                         {
                             if (RetryEvents.Exists(x => x.UserInfoEquals(user)))
                             {
-                                RetryEvents.Find(x => x.UserInfoEquals(user)).Events.AddRange(need_retry_events);
+                                // A new list replaces the queued one instead of growing it, since a
+                                // retry pass may be sending the queued list at this moment.
+                                var retry = RetryEvents.Find(x => x.UserInfoEquals(user));
+                                retry.Events = retry.Events.Concat(need_retry_events).ToList();
                                 Log.Logger.Debug($"new  add retry events to user -> {user?.Rid} count ->{need_retry_events.Count}");
                             }
                             else

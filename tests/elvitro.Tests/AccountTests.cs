@@ -152,7 +152,7 @@ namespace elvitro.Tests
             {
                 var context = listener.GetContext();
                 var body = new StreamReader(context.Request.InputStream).ReadToEnd();
-                var answer = Encoding.UTF8.GetBytes("{\"code\":5,\"msg\":\"\",\"data\":{}}");
+                var answer = Encoding.UTF8.GetBytes("{\"code\":5,\"msg\":\"\"}");
                 context.Response.OutputStream.Write(answer);
                 context.Response.Close();
                 return (context.Request.Headers, body);
@@ -163,6 +163,7 @@ namespace elvitro.Tests
             var (headers, sent) = await served;
 
             Assert.Equal(5, login.CodeType);
+            Assert.Null(login.UserInfo);
             Assert.Equal("code=the-code", sent);
             Assert.StartsWith("application/x-www-form-urlencoded", headers["Content-Type"]);
             var device = SerializationHelper.ScriptDeserialize<OPDeviceHeader>(Encoding.UTF8.GetString(Convert.FromBase64String(headers["device-user"])));

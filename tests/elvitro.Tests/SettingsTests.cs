@@ -44,7 +44,7 @@ namespace elvitro.Tests
         [Fact]
         public void LastMessageIdIsKeptPerUserAndReplaced()
         {
-            TestStore.Use();
+            var path = TestStore.Use();
             Assert.Equal("0", OPNetGlobalSetting.GetCurrentLastMsgID("last-1"));
 
             OPNetGlobalSetting.SetCurrentLastMsgID("last-1", "7");
@@ -55,12 +55,18 @@ namespace elvitro.Tests
             Assert.Equal("3", OPNetGlobalSetting.GetCurrentLastMsgID("last-2"));
             Assert.True(OPNetGlobalSetting.MK.TryGetString("last_msg_info", out var stored));
             Assert.Equal(2, SerializationHelper.ScriptDeserialize<List<LocalUserLastMsgInfo>>(stored).Count);
+
+            TestStore.Use(path);
+            OPNetGlobalSetting.SetCurrentLastMsgID("last-3", "1");
+            TestStore.Use(path);
+            Assert.Equal("9", OPNetGlobalSetting.GetCurrentLastMsgID("last-1"));
+            Assert.Equal("1", OPNetGlobalSetting.GetCurrentLastMsgID("last-3"));
         }
 
         [Fact]
         public void LocalMessagesDropExpiredOnesAndMergeById()
         {
-            TestStore.Use();
+            var path = TestStore.Use();
             var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             OPNetGlobalSetting.SetCurrentUserLocalMsgs("msgs-1", new List<UserMessageInfo>()
             {
@@ -80,6 +86,12 @@ namespace elvitro.Tests
 
             Assert.Equal(new[] { "live", "no-end", "new" }, OPNetGlobalSetting.GetCurrentUserLocalMsgs("msgs-1").Select(x => x.ID));
             Assert.Empty(OPNetGlobalSetting.GetCurrentUserLocalMsgs("msgs-nobody"));
+
+            TestStore.Use(path);
+            OPNetGlobalSetting.SetCurrentUserLocalMsgs("msgs-2", new List<UserMessageInfo>() { new UserMessageInfo() { ID = "other" } });
+            TestStore.Use(path);
+            Assert.Equal(new[] { "live", "no-end", "new" }, OPNetGlobalSetting.GetCurrentUserLocalMsgs("msgs-1").Select(x => x.ID));
+            Assert.Equal("other", Assert.Single(OPNetGlobalSetting.GetCurrentUserLocalMsgs("msgs-2")).ID);
         }
     }
 }
