@@ -180,33 +180,29 @@ namespace elvitro.NetService
                         if (AppHelper.IsSuperMode)
                             Log.Logger.Debug($"path:{Path} , parameter: name->{item.Key} value->{item.Value}");
                     });
-                var res = client.Get(request);
-                return res;
+                return client.Get(request);
             }
             catch (WebException wx)
             {
                 WebExceptionStatusCode = wx.Status;
                 Log.Logger.Error(wx, wx.TargetSite.Name);
-                var res = new RestResponse()
+                return new RestResponse()
                 {
                     IsSuccessStatusCode = false,
                 };
-                return res;
             }
             catch (HttpRequestException hx)
             {
                 // A Win32Exception inside means a socket-level failure; no HttpErrorEvent is
                 // raised for it.
-                if ((hx.InnerException as Win32Exception != null))
+                if (hx.InnerException is Win32Exception inner)
                 {
-                    var inner = hx.InnerException as Win32Exception;
                     Log.Logger.Error($"path:{Path} , socket err -> {inner.NativeErrorCode} msg -> {inner.Message}");
-                    var res = new RestResponse()
+                    return new RestResponse()
                     {
                         IsSuccessStatusCode = false,
                         ErrorMessage = "网络异常请检查网络"
                     };
-                    return res;
                 }
                 else
                 {
@@ -220,34 +216,31 @@ namespace elvitro.NetService
                     });
                     if (hx.StatusCode != null)
                     {
-                        var res = new RestResponse()
+                        return new RestResponse()
                         {
                             IsSuccessStatusCode = false,
                             StatusCode = (HttpStatusCode)hx.StatusCode
 
                         };
-                        return res;
                     }
                     else
                     {
-                        var res = new RestResponse()
+                        return new RestResponse()
                         {
                             IsSuccessStatusCode = false,
                             ErrorMessage = hx.Message
                         };
-                        return res;
                     }
                 }
             }
             catch (Exception ex)
             {
                 Log.Logger.Error(ex, ex.TargetSite.Name);
-                var res = new RestResponse()
+                return new RestResponse()
                 {
                     IsSuccessStatusCode = false,
                     ErrorMessage = ex.Message
                 };
-                return res;
             }
         }
         private RestResponse Post(string uri)
@@ -307,32 +300,28 @@ namespace elvitro.NetService
 
                         }
                 }
-                var res = client.Post(request);
-                return res;
+                return client.Post(request);
             }
             catch (WebException ex)
             {
                 WebExceptionStatusCode = ex.Status;
                 Log.Logger.Error(ex, ex.TargetSite.Name);
 
-                var res = new RestResponse()
+                return new RestResponse()
                 {
                     IsSuccessStatusCode = false,
                 };
-                return res;
             }
             catch (HttpRequestException hx)
             {
-                if ((hx.InnerException as Win32Exception != null))
+                if (hx.InnerException is Win32Exception inner)
                 {
-                    var inner = hx.InnerException as Win32Exception;
                     Log.Logger.Error($"path:{Path} , socket err -> {inner.NativeErrorCode} msg -> {inner.Message}");
-                    var res = new RestResponse()
+                    return new RestResponse()
                     {
                         IsSuccessStatusCode = false,
                         ErrorMessage = "网络异常请检查网络"
                     };
-                    return res;
                 }
                 else
                 {
@@ -345,34 +334,31 @@ namespace elvitro.NetService
                     
                     if (hx.StatusCode != null)
                     {
-                        var res = new RestResponse()
+                        return new RestResponse()
                         {
                             IsSuccessStatusCode = false,
                             StatusCode = (HttpStatusCode)hx.StatusCode
 
                         };
-                        return res;
                     }
                     else
                     {
-                        var res = new RestResponse()
+                        return new RestResponse()
                         {
                             IsSuccessStatusCode = false,
                             ErrorMessage = hx.Message
                         };
-                        return res;
                     }
                 }
             }
             catch (Exception ex)
             {
                 Log.Logger.Error(ex, ex.TargetSite.Name);
-                var res = new RestResponse()
+                return new RestResponse()
                 {
                     IsSuccessStatusCode = false,
                     ErrorMessage = ex.Message
                 };
-                return res;
             }
 
 
