@@ -41,9 +41,7 @@ namespace elvitro
             Typeface typeface = new Typeface(textbox.FontFamily, textbox.FontStyle, textbox.FontWeight, textbox.FontStretch);
             FormattedText formattedText = new FormattedText(textbox.Text, Thread.CurrentThread.CurrentCulture, textbox.FlowDirection, typeface, textbox.FontSize, textbox.Foreground, VisualTreeHelper.GetDpi(textbox).PixelsPerDip);
 
-            bool istrimmed = formattedText.Width > textbox.Width;
-
-            return istrimmed;
+            return formattedText.Width > textbox.Width;
         }
 
         public static bool IsTextBlockTrimmed(TextBlock textbox)
@@ -53,12 +51,8 @@ namespace elvitro
                 return false;
             }
 
-            var w = GetTextWidth(textbox);
-
             // Before layout ActualWidth is 0, so any non-empty text counts as trimmed.
-            bool istrimmed = w > textbox.ActualWidth;
-
-            return istrimmed;
+            return GetTextWidth(textbox) > textbox.ActualWidth;
         }
 
         /// <summary>
@@ -74,8 +68,7 @@ namespace elvitro
 
             Typeface typeface = new Typeface(textbox.FontFamily, textbox.FontStyle, textbox.FontWeight, textbox.FontStretch);
             FormattedText formattedText = new FormattedText(textbox.Text, Thread.CurrentThread.CurrentCulture, textbox.FlowDirection, typeface, textbox.FontSize, textbox.Foreground, VisualTreeHelper.GetDpi(textbox).PixelsPerDip);
-            double textwidth = formattedText.Width;
-            return textwidth;
+            return formattedText.Width;
         }
 
 

@@ -126,7 +126,7 @@ namespace elvitro
             CloseServiceHandle(scmHandle);
             CloseServiceHandle(serviceHandle);
 
-            disable = startType == 4;
+            disable = startType == (uint)ServiceStartupType.Disabled;
             return true;
         }
 
@@ -193,12 +193,10 @@ namespace elvitro
         /// </summary>
         public void SetServiceStauts(string service_name, string status = "auto")
         {
-            string ServiceName = service_name;
-
             var p = new System.Diagnostics.Process();
             p.StartInfo.FileName = "sc.exe";
             p.StartInfo.ArgumentList.Add("config");
-            p.StartInfo.ArgumentList.Add(ServiceName ?? string.Empty);
+            p.StartInfo.ArgumentList.Add(service_name ?? string.Empty);
             p.StartInfo.ArgumentList.Add("start=");
             p.StartInfo.ArgumentList.Add(status);
             p.Start();

@@ -218,8 +218,7 @@ namespace elvitro.NetService
             }
             #endregion
             // The whole list for all users is rewritten on each call.
-            var jsonstring = SerializationHelper.GetSerialization(LocalUserMsgList);
-            MK.TrySet("user_msgs", jsonstring);
+            MK.TrySet("user_msgs", SerializationHelper.GetSerialization(LocalUserMsgList));
         }
 
         public static void SetMmkv(Mmkv mk)
