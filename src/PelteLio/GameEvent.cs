@@ -32,7 +32,7 @@ namespace elvitro.PelteLio
                 action_type = accImportInfo.action_type,
                 expose_site =accImportInfo.expose_site,
                 current_page =accImportInfo?.current_page.GetDescription(),
-                acctual_acc_status = AccStautsConverter(info.status),
+                acctual_acc_status = AccStatusConverter(info.status),
                 BusinessObject = BIBusinessObjectHelper.Current.GetBusinessObjectStr(info.bIGame, info.bINode)
             });
             // Each event stamps local time in milliseconds as a string when it is built, so a
@@ -44,7 +44,7 @@ namespace elvitro.PelteLio
         /// Maps the raw acceleration status to the label reported in acctual_acc_status; the
         /// comparison is case-sensitive and exact.
         /// </summary>
-        private string AccStautsConverter(string status) 
+        private string AccStatusConverter(string status) 
         {
             switch (status)
             {

@@ -29,8 +29,7 @@ namespace elvitro.PelteLio
         private static string app_name = "dradevopc";
         private static string current_hardwareInfo;
         /// <summary>
-        /// Batch size for one request; also used as the Windows major version threshold for
-        /// hardware info.
+        /// Batch size for one request.
         /// </summary>
         const int MaxLogCount = 10;
 
@@ -142,10 +141,10 @@ namespace elvitro.PelteLio
                     }
 
                     // Removes nulls from the caller's own list, so the caller sees it shrink.
-                    int num= op_events.RemoveAll(x => x == null);
-                    if (num > 0)
+                    int null_count= op_events.RemoveAll(x => x == null);
+                    if (null_count > 0)
                     {
-                        Log.Logger.Debug($"bi remove null count {num}");
+                        Log.Logger.Debug($"bi remove null count {null_count}");
                     }
                     // Works on a copy, so trimming sent batches leaves op_events intact.
                     var send_events = new List<PelteLio.Model.VoEvent>(op_events);
@@ -158,7 +157,7 @@ namespace elvitro.PelteLio
                         var current_send_events = send_events.Take(MaxLogCount).ToList();
 
                         //仅在win10及以后获取硬件信息
-                        if (Environment.OSVersion.Version.Major >= MaxLogCount)
+                        if (Environment.OSVersion.Version.Major >= 10)
                         {
                             var hardwareInfo = new HardwareInfo().GetHardwareInfo();
                             if (hardwareInfo != null)
@@ -217,22 +216,21 @@ namespace elvitro.PelteLio
 
                         var body = SerializationHelper.GetSerialization(op_request_body);
 
-                        var resposece = await HttpHelper.PostAsync<RestApiResponse<string>>(host + "/v2/event/json", body, headers);
+                        var response = await HttpHelper.PostAsync<RestApiResponse<string>>(host + "/v2/event/json", body, headers);
 
-                        if (resposece.IsSuccessful)
+                        if (response.IsSuccessful)
                         {
                             success_events.AddRange(current_send_events);
-                            Log.Logger.Debug($"log send success count->{current_send_events.Count} {string.Join(",",current_send_events.Select(x=>x.opevent))} msg->{resposece.Content}");
-                            if (have_success == false)
-                                have_success = true;
+                            Log.Logger.Debug($"log send success count->{current_send_events.Count} {string.Join(",",current_send_events.Select(x=>x.opevent))} msg->{response.Content}");
+                            have_success = true;
                         }
                         else
                         {
                             //bad request 需要直接丢弃该消息，否则有可能因为某个NG的请求拖垮了其他正常的log一同发送失败
                             //注意：4xx 表示客户端异常 (其中 429 Too Many Requests 对于请求过快需要重发)
-                            if (resposece.StatusCode == HttpStatusCode.BadRequest
-                                || resposece.StatusCode == HttpStatusCode.RequestEntityTooLarge
-                                || resposece.StatusCode == HttpStatusCode.InternalServerError  ) //太大了记录了也没用
+                            if (response.StatusCode == HttpStatusCode.BadRequest
+                                || response.StatusCode == HttpStatusCode.RequestEntityTooLarge
+                                || response.StatusCode == HttpStatusCode.InternalServerError  ) //太大了记录了也没用
                             {
                             }
                             else if (isRetry)
@@ -240,12 +238,12 @@ namespace elvitro.PelteLio
                                 need_retry_events.AddRange(current_send_events);
                             }
 
-                            Log.Logger.Warning($"ov log failed code->{resposece.StatusCode} err:{resposece.ErrorMessage} content: {resposece?.Response.Content} failed count->{current_send_events.Count} failed sum count->{RetryEvents.Count}");
+                            Log.Logger.Warning($"ov log failed code->{response.StatusCode} err:{response.ErrorMessage} content: {response?.Response.Content} failed count->{current_send_events.Count} failed sum count->{RetryEvents.Count}");
                         }
 
                         // Always removes the batch whether it succeeded or not, so the loop ends
                         // after every event has been tried once.
-                        send_events.RemoveRange(0, current_send_events.Count);;
+                        send_events.RemoveRange(0, current_send_events.Count);
                     }
                     while (send_events.Any());
                 }

@@ -25,7 +25,7 @@ namespace elvitro.Utils
         public bool KillProcess(string name,int fusecount = 5)
         {
             // Fusecount zero or below skips the loop and returns false.
-            bool flag = false;
+            bool killed = false;
             for (int i = 0; i < fusecount; i++)
             {
                 Process.GetProcessesByName(name).ToList().ForEach(app =>
@@ -37,12 +37,12 @@ namespace elvitro.Utils
                 // success.
                 if (!Process.GetProcessesByName(name).Any())
                 {
-                    flag = true;
+                    killed = true;
                     break; //跳出循环 成功判定
                 }
                 Thread.Sleep(1000);//没有成功杀死 等1秒
             }
-            return flag;
+            return killed;
         }
     }
 }
